@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class ClearPlayerPrefs : MonoBehaviour
+{
+    public void ResetPlayerPrefs()
+    {
+        // Wipes every PlayerPrefs key, including the saved platform indices.
+        PlayerPrefs.DeleteAll();
+    }
+}
