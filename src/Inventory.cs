@@ -1,0 +1,8 @@
+using System;
+using System.Collections.Generic;
+
+[Serializable]
+public class Inventory
+{
+    public List<InventoryItemInfo> Items;
+}
