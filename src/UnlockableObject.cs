@@ -133,13 +133,12 @@ public class UnlockableObject : MonoBehaviour
             }
 		}
 
-        // Restores the saved state; anything other than "Unlocked", including a waiting state, is
-        // rewritten to "Locked" by LockObject.
+        // Restores the saved state; a waiting state stays waiting so Update finishes it.
         if (PlayerPrefs.GetString(this.identifier + "State", "Locked") == "Unlocked")
         {
             UnlockObject();
         }
-        else
+        else if (PlayerPrefs.GetString(this.identifier + "State", "Locked") == "Locked")
         {
             LockObject();
         }
@@ -320,14 +319,13 @@ public class UnlockableObject : MonoBehaviour
     }
 
     /// <summary>
-    /// Uses only the Minutes and Seconds components, dropping whole hours: 1h 2m 5s gives 125
-    /// seconds.
+    /// Uses the whole span: 1h 2m 5s gives 3725 seconds.
     /// </summary>
     private int GetSecondsLeft()
 	{
         string unlockTimeString = PlayerPrefs.GetString(this.identifier + "State", "Locked") == "WaitingToBeUnlocked" ? PlayerPrefs.GetString(this.identifier + "UnlockTime", string.Empty) : PlayerPrefs.GetString(this.identifier + "AvailableTime", string.Empty);
         TimeSpan timeToUnlock = this.timeStampUnlock.GetTimeSpanLeft(unlockTimeString);
-        int numOfSeconds = (timeToUnlock.Minutes * 60) + timeToUnlock.Seconds;
+        int numOfSeconds = (int)timeToUnlock.TotalSeconds;
         return numOfSeconds;
     }
 
@@ -339,9 +337,9 @@ public class UnlockableObject : MonoBehaviour
         }
         string unlockTimeString = PlayerPrefs.GetString(this.identifier + "State", "Locked") == "WaitingToBeUnlocked" ? PlayerPrefs.GetString(this.identifier + "UnlockTime", string.Empty) : PlayerPrefs.GetString(this.identifier + "AvailableTime", string.Empty);
         TimeSpan timeToUnlock = this.timeStampUnlock.GetTimeSpanLeft(unlockTimeString);
-        // Shows minutes without padding and seconds padded to two digits, and also drops hours: 1h
-        // 2m 5s shows "2:05".
-        string countdownTimer = string.Format("{0:0}:{1:00}", timeToUnlock.Minutes, timeToUnlock.Seconds);
+        // Shows total minutes without padding and seconds padded to two digits: 1h 2m 5s shows
+        // "62:05".
+        string countdownTimer = string.Format("{0:0}:{1:00}", (int)timeToUnlock.TotalMinutes, timeToUnlock.Seconds);
         this.timeCountdownText.text = countdownTimer;
     }
 

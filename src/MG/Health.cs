@@ -166,8 +166,7 @@ namespace MG
             // Realtime wait so slowed or paused time scale does not stretch the respawn delay.
             yield return new WaitForSecondsRealtime(respawnTime);
             IsDead = false;
-            // Health is reset here but not written to PlayerPrefs or shown in the hearts.
-            CurrentHealth = StartingHealth;
+            RestoreHealth();
             foreach (var objectToDeactivate in objectsToDeactivate)
             {
                 objectToDeactivate.SetActive(true);
