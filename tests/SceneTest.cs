@@ -34,6 +34,14 @@ public abstract class SceneTest
         return component;
     }
 
+    /// <summary>Adds a component, sets its fields and activates its object.</summary>
+    protected static T Live<T>(GameObject gameObject, params object[] fields) where T : Component
+    {
+        T component = Add<T>(gameObject, fields);
+        gameObject.SetActive(true);
+        return component;
+    }
+
     protected static UnityEvent Event(Action action)
     {
         var unityEvent = new UnityEvent();
