@@ -82,7 +82,7 @@ public class WalkingTests : SceneTest
         walker.SetActive(true);
         Input.SetAxis("Vertical", 1f);
         Run(3);
-        Assert.True(walker.transform.parent == top.transform);
+        Assert.Same(top.transform, walker.transform.parent);
         Assert.Equal(4.125f, walker.transform.position.y);
         Assert.Same(low, walker.GetComponent<Rigidbody2D>().sharedMaterial);
     }

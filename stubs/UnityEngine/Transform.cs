@@ -1,11 +1,10 @@
 // A stand-in for the Unity engine, not Unity itself: Transform. The world position is the parent's
 // plus the local one; the hierarchy carries no rotation or scale.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal readonly List<Transform> children = new List<Transform>();
         Transform parentTransform;
@@ -32,8 +31,6 @@ namespace UnityEngine
         public int childCount => children.Count;
 
         public Transform GetChild(int index) => children[index];
-
-        public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
         /// <summary>Keeps the world position; moving under an inactive parent deactivates, as in Unity.</summary>
         public void SetParent(Transform parent)
