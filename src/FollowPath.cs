@@ -49,11 +49,10 @@ public class FollowPath : MonoBehaviour
                 currentIndex++;
             }
         }
-        if (currentIndex >= points.Count)
+        if (currentIndex >= points.Count && followCo == null)
         {
-            // Starts a new wait every frame once the path is done, so onPathEnd repeats after the
-            // delay as long as the object stays enabled.
-            StartCoroutine(WaitBeforeEnding());
+            // Starts the end wait once per run of the path; OnDisable clears it.
+            followCo = StartCoroutine(WaitBeforeEnding());
         }
     }
 

@@ -61,8 +61,7 @@ public class Platform : MonoBehaviour
     // Moves the platform to the specified index number in the points list
     public void MoveToPoint(int pointIndexNumber)
     {
-        // Not guarded against running alongside MovePointsCo, and it leaves currentIndex as it
-        // was.
+        // Not guarded against running alongside MovePointsCo.
         StartCoroutine(MoveToPointCo(pointIndexNumber));
     }
 
@@ -88,6 +87,7 @@ public class Platform : MonoBehaviour
     {
         Vector2 startPosition = PlatformBase.position;
         currentTargetPoint = points[index];
+        currentIndex = index;
 
         float timer = 0;
         while (timer < 1)
@@ -135,8 +135,9 @@ public class Platform : MonoBehaviour
             }
             else
             {
-                // Ping-pong steps by plus or minus 1; the turnaround is decided only once per
-                // call, so moving several points in one call can step past an end.
+                // Ping-pong steps by plus or minus 1, turning around at either end.
+                if (currentIndex == 0) indexIncrement = 1;
+                else if (currentIndex == points.Count - 1) indexIncrement = -1;
                 targetIndex = (points.IndexOf(currentTargetPoint) + indexIncrement) % points.Count;
             }
 

@@ -26,6 +26,8 @@ public class PathAndGridTests : SceneTest
         Assert.Equal(new[] { "start", "a", "b" }, log);
         Run(4);
         Assert.Equal("end", log[3]);
+        Run(12);
+        Assert.Equal(4, log.Count);
     }
 
     [Fact]

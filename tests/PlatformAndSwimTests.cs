@@ -60,8 +60,8 @@ public class PlatformAndSwimTests : SceneTest
     public void PingPongTurnsBackOnlyAtTheEnds()
     {
         Platform platform = MakePlatform(false);
-        platform.MovePoints(2);
-        Run(4);
+        platform.MoveToFurthestPointFromStart();
+        Run(2);
         log.Clear();
         for (int i = 0; i < 3; i++)
         {
@@ -70,6 +70,12 @@ public class PlatformAndSwimTests : SceneTest
         }
         Assert.Equal(2f, platform.PlatformBase.position.x);
         Assert.Equal(new[] { "d2", "r1", "d1", "d1", "r0", "d0", "u0", "r1", "u1" }, log);
+        for (int i = 0; i < 2; i++)
+        {
+            platform.MovePoints(2);
+            Run(4);
+            Assert.Equal(2f, platform.PlatformBase.position.x);
+        }
     }
 
     [Fact]
