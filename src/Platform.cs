@@ -108,9 +108,7 @@ public class Platform : MonoBehaviour
     {
         if (!loopsThroughPoints)
         {
-            // Ping-pong mode turns around only at the two ends of the list.
-            if (currentIndex == 0) indexIncrement = 1;
-            else if (currentIndex == points.Count - 1) indexIncrement = -1;
+            TurnAroundAtEnds();
         }
 
         if (indexIncrement == 1)
@@ -136,8 +134,7 @@ public class Platform : MonoBehaviour
             else
             {
                 // Ping-pong steps by plus or minus 1, turning around at either end.
-                if (currentIndex == 0) indexIncrement = 1;
-                else if (currentIndex == points.Count - 1) indexIncrement = -1;
+                TurnAroundAtEnds();
                 targetIndex = (points.IndexOf(currentTargetPoint) + indexIncrement) % points.Count;
             }
 
@@ -171,5 +168,12 @@ public class Platform : MonoBehaviour
         if (onMoveEnd != null) onMoveEnd();
 
         moveCoroutine = null;
+    }
+
+    // Ping-pong mode turns around only at the two ends of the list.
+    private void TurnAroundAtEnds()
+    {
+        if (currentIndex == 0) indexIncrement = 1;
+        else if (currentIndex == points.Count - 1) indexIncrement = -1;
     }
 }
