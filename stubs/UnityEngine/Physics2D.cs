@@ -41,7 +41,9 @@ namespace UnityEngine
 
     public class EdgeCollider2D : Collider2D
     {
-        Vector2[] edgePoints = { new Vector2(-0.5f, 0f), new Vector2(0.5f, 0f) };
+        Vector2[] edgePoints;
+
+        public EdgeCollider2D() => Reset();
 
         /// <summary>The edge's points, relative to its object.</summary>
         public Vector2[] points { get { return (Vector2[])edgePoints.Clone(); } set { edgePoints = (Vector2[])value.Clone(); } }
