@@ -127,7 +127,8 @@ public class GridPathCreator : MonoBehaviour
             RedrawPathUpToPreviousPoint(newPoint);
         }
 
-        points.Add(newPoint);
+        // A path of just the goal keeps the goal when it is picked again, so it is not added twice.
+        if (!points.Contains(newPoint)) points.Add(newPoint);
         UpdatePath();
     }
 

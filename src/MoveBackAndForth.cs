@@ -52,6 +52,7 @@ public class MoveBackAndForth : Movement
 
     public void ResetMovement()
     {
-        rigidB.velocity = startsRight ? Vector2.right * moveSpeed : Vector2.left * moveSpeed;
+        currentVelocity = startsRight ? Vector2.right * moveSpeed : Vector2.left * moveSpeed;
+        rigidB.velocity = currentVelocity;
     }
 }

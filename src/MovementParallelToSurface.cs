@@ -89,7 +89,7 @@ public class MovementParallelToSurface : Movement
 
         // Snaps down to the detected ground when it is briefly lost, so small bumps do not launch
         // the walker, but not while it is on a platform.
-        if (sticksToGround && !GroundDetector.IsGrounded && GroundDetector.GroundHit && !platformDetector.IsTouchingPlatform)
+        if (sticksToGround && !GroundDetector.IsGrounded && GroundDetector.GroundHit && !(platformDetector && platformDetector.IsTouchingPlatform))
         {
             transform.position = new Vector2(transform.position.x, GroundDetector.GroundHit.point.y);
         }
@@ -104,7 +104,7 @@ public class MovementParallelToSurface : Movement
             rigidB.sharedMaterial = InputManager.CurrentMoveDirection == Vector2.zero ? highFrictionMaterial : lowFrictionMaterial;
         }
         // The normal crossed with forward or back gives a direction tangent to the ground, e.g. a
-        // flat normal (0,1) crossed with back gives (1,0), moving right.
+        // flat normal (0,1) crossed with forward gives (1,0), moving right.
         currentDirection = Vector3.Cross(GroundDetector.GroundHit.normal, InputManager.CurrentMoveDirection.x > 0 ? Vector3.forward : Vector3.back);
 
         // Riding begins only when the platform is above and input points mostly up (y above 0.8),
@@ -113,11 +113,11 @@ public class MovementParallelToSurface : Movement
         {
             platformCo = StartCoroutine(RidePlatform());
         }
-        else if (GroundDetector.IsGrounded && !jump.IsJumping)
+        else if (GroundDetector.IsGrounded && (!jump || !jump.IsJumping))
         {
-            // With input held but no tangent, for example without a ground normal, the current
-            // velocity is kept instead of being zeroed.
-            rigidB.velocity = InputManager.CurrentMoveDirection == Vector2.zero ? Vector2.zero : currentDirection == Vector2.zero ? rigidB.velocity : currentDirection * currentSpeed;
+            // No horizontal input, even straight up or down, stops it; with horizontal input but no
+            // tangent, for example without a ground normal, the current velocity is kept.
+            rigidB.velocity = InputManager.CurrentMoveDirection.x == 0 ? Vector2.zero : currentDirection == Vector2.zero ? rigidB.velocity : currentDirection * currentSpeed;
         }
         else if (rigidB.velocity.y < 0)
         {
@@ -161,7 +161,7 @@ public class MovementParallelToSurface : Movement
 
     private void EnableSprintSpeed()
     {
-        currentSpeed = sprintSpeed;
+        if (canSPrint) currentSpeed = sprintSpeed;
     }
     private void DisableSprintSpeed()
     {

@@ -61,8 +61,8 @@ public class Platform : MonoBehaviour
     // Moves the platform to the specified index number in the points list
     public void MoveToPoint(int pointIndexNumber)
     {
-        // Not guarded against running alongside MovePointsCo.
-        StartCoroutine(MoveToPointCo(pointIndexNumber));
+        // Ignored while a MovePoints move is running, as MovePoints ignores calls during a move.
+        if (moveCoroutine == null) StartCoroutine(MoveToPointCo(pointIndexNumber));
     }
 
     // Set its position to the first point from the list on awake,

@@ -73,9 +73,9 @@ public class PlatformerJump : MonoBehaviour
 
         if (targetVelocity.normalized.y < minYValueForJump)
         {
-            // Too-shallow angles are raised to at least minYValueForJump on y, then rescaled to
-            // jumpSpeed.
-            targetVelocity = new Vector2(targetVelocity.x, minYValueForJump).normalized * jumpSpeed;
+            // Too-shallow angles keep their x direction, get minYValueForJump on y against it,
+            // then are rescaled to jumpSpeed.
+            targetVelocity = new Vector2(targetVelocity.normalized.x, minYValueForJump).normalized * jumpSpeed;
         }
 
         float timer = 0;

@@ -83,9 +83,9 @@ public class RotateToLandUpright : MonoBehaviour
         while (i < 1)
         {
             i += Time.deltaTime * rotateSpeed;
-            // Euler angles are blended component by component, so an angle like 350 turns the long
-            // way round to 0.
-            transformToRotate.eulerAngles = Vector3.Lerp(startingEulerAngles, targetEulerAngles, i);
+            // Each angle turns the short way, so 350 turns 10 degrees up to 0.
+            transformToRotate.eulerAngles = new Vector3(Mathf.LerpAngle(startingEulerAngles.x, targetEulerAngles.x, i),
+                Mathf.LerpAngle(startingEulerAngles.y, targetEulerAngles.y, i), Mathf.LerpAngle(startingEulerAngles.z, targetEulerAngles.z, i));
 
             yield return null;
         }

@@ -46,5 +46,6 @@ public class HealthTests : SceneTest
         Assert.True(!health.IsDead && body.activeSelf && collider.enabled);
         Assert.All(hearts, heart => Assert.True(heart.activeSelf));
         Assert.Equal(3f, PlayerPrefs.GetFloat("CaveHealth"));
+        Assert.Equal(3f, Live<Health>(Make("Enemy")).CurrentHealth);
     }
 }

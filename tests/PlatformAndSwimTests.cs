@@ -42,6 +42,7 @@ public class PlatformAndSwimTests : SceneTest
         Transform top = platform.PlatformBase;
         string key = platform.gameObject.GetInstanceID() + "CurrentIndex";
         platform.MovePoints(2);
+        platform.MoveToPoint(0);
         Run(4);
         Assert.Equal((4f, 2), (top.position.x, PlayerPrefs.GetInt(key)));
         platform.MoveDefaultNumberOfPoints();

@@ -73,6 +73,7 @@ public class TheKnotTests : SceneTest
         goal.gameObject.SetActive(true);
         Transform right = Make("Right", 2, 0).transform;
 
+        goal.AddToPoints(goal.transform);
         goal.AddToPoints(Make("Diagonal", 2, -2).transform);
         goal.AddToPoints(Make("Far", 6, 0).transform);
         goal.AddToPoints(right);

@@ -21,7 +21,7 @@ public class WalkingTests : SceneTest
     }
 
     void Walk(GameObject walker) =>
-        Add<MovementParallelToSurface>(walker, "moveSpeed", 2f, "sprintSpeed", 4f, "lowFrictionMaterial", low, "highFrictionMaterial", high);
+        Add<MovementParallelToSurface>(walker, "moveSpeed", 2f, "sprintSpeed", 4f, "lowFrictionMaterial", low, "highFrictionMaterial", high, "sticksToGround", true);
 
     [Fact]
     public void PatrolTurnsBackPastDistanceFromStart()
@@ -34,6 +34,10 @@ public class WalkingTests : SceneTest
         Assert.Equal((11f, -4f), (guard.transform.position.x, body.velocity.x));
         Run(4);
         Assert.Equal((9f, 4f), (guard.transform.position.x, body.velocity.x));
+        Run(4);
+        guard.GetComponent<MoveBackAndForth>().ResetMovement();
+        Run(1);
+        Assert.Equal(4f, body.velocity.x);
     }
 
     [Fact]
@@ -42,6 +46,9 @@ public class WalkingTests : SceneTest
         AddInput();
         GameObject walker = Walker();
         Rigidbody2D body = walker.GetComponent<Rigidbody2D>();
+        // Without a jump or a platform detector, it still walks and sticks to ground.
+        Object.Destroy(walker.GetComponent<PlatformerJump>());
+        Run(1);
         Walk(walker);
         walker.SetActive(true);
         Run(1);
@@ -55,12 +62,25 @@ public class WalkingTests : SceneTest
         Assert.Equal(Vector2.zero, body.velocity);
         Input.SetAxis("Horizontal", 1f);
         Run(1, 0.125f);
+        Assert.Equal(new Vector2(2f, 0f), body.velocity);
+        walker.GetComponent<MovementParallelToSurface>().Set("canSPrint", true);
+        Input.SetAxis("Horizontal", 0f);
+        Run(1, 0.125f);
+        Input.SetAxis("Horizontal", 1f);
+        Run(1, 0.125f);
         Assert.Equal(new Vector2(4f, 0f), body.velocity);
         Input.SetAxis("Horizontal", 0f);
         Run(1);
         Input.SetAxis("Horizontal", 1f);
         Run(1);
         Assert.Equal(new Vector2(2f, 0f), body.velocity);
+        Input.SetAxis("Horizontal", 0f);
+        Input.SetAxis("Vertical", 1f);
+        Run(1);
+        Assert.Equal(Vector2.zero, body.velocity);
+        walker.transform.position = new Vector2(0f, 0.75f);
+        Run(1);
+        Assert.Equal(0f, walker.transform.position.y);
     }
 
     [Fact]
@@ -106,6 +126,11 @@ public class WalkingTests : SceneTest
         jump.JumpEvenIfNotGrounded(2f);
         Run(1);
         Assert.Equal(6f, body.velocity.y);
+        // A shallow jump at speed is raised toward minYValueForJump, not flattened.
+        body.velocity = new Vector2(10f, 0f);
+        jump.JumpEvenIfNotGrounded();
+        Run(2);
+        Assert.True(body.velocity.y > 1f);
     }
 
     [Fact]
@@ -116,13 +141,13 @@ public class WalkingTests : SceneTest
         int landed = 0;
         var rotate = Add<RotateToLandUpright>(walker, "detectionPoint", walker.transform, "groundMask", 1 << 8, "transformToRotate", walker.transform,
             "detectionLength", 8f, "rotateSpeed", 2f, "onLandDetectedUnityEvent", Event(() => landed++));
-        walker.transform.eulerAngles = new Vector3(0f, 0f, 90f);
+        walker.transform.eulerAngles = new Vector3(0f, 0f, 350f);
         walker.SetActive(true);
         Run(1);
-        Assert.Equal(90f, walker.transform.eulerAngles.z);
+        Assert.Equal(350f, walker.transform.eulerAngles.z);
         rotate.SetRotateActive(true);
         Run(1);
-        Assert.Equal(45f, walker.transform.eulerAngles.z);
+        Assert.Equal(355f, walker.transform.eulerAngles.z);
         Assert.Equal(new Vector2(4f, 4f), body.velocity);
         rotate.DisableRotate();
         Run(2);

@@ -105,8 +105,8 @@ namespace MG
             }
 
             // Each whole point lights one heart, so 2.7 health shows 2 hearts; health above
-            // hearts.Length would index past the array.
-            for (int i = 0; i < (int)health; i++)
+            // hearts.Length lights them all.
+            for (int i = 0; i < (int)health && i < hearts.Length; i++)
             {
                 hearts[i].SetActive(true);
             }

@@ -142,6 +142,13 @@ namespace UnityEngine
         public static float Sin(float f) => (float)Math.Sin(f);
         public static float Abs(float f) => Math.Abs(f);
         public static float Clamp01(float value) => value < 0f ? 0f : value > 1f ? 1f : value;
+
+        /// <summary>Blends from a toward b by the shorter way round the circle.</summary>
+        public static float LerpAngle(float a, float b, float t)
+        {
+            float delta = (((b - a) % 360f) + 540f) % 360f - 180f;
+            return a + delta * Clamp01(t);
+        }
     }
 
     public static class Random
