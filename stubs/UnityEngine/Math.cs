@@ -106,7 +106,7 @@ namespace UnityEngine
 
         public Vector3 eulerAngles => euler;
 
-        static float Wrap(float angle) => ((angle % 360f) + 360f) % 360f;
+        internal static float Wrap(float angle) => ((angle % 360f) + 360f) % 360f;
 
         public static Vector3 operator *(Quaternion rotation, Vector3 v)
         {
@@ -146,7 +146,7 @@ namespace UnityEngine
         /// <summary>Blends from a toward b by the shorter way round the circle.</summary>
         public static float LerpAngle(float a, float b, float t)
         {
-            float delta = (((b - a) % 360f) + 540f) % 360f - 180f;
+            float delta = Quaternion.Wrap(b - a + 180f) - 180f;
             return a + delta * Clamp01(t);
         }
     }
