@@ -72,18 +72,18 @@ public class GridPathCreator : MonoBehaviour
 
     public void UpdatePath()
     {
-        List<Vector3> loc = new List<Vector3>();
-        List<Vector2> loc2 = new List<Vector2>();
+        List<Vector3> linePositions = new List<Vector3>();
+        List<Vector2> edgePoints = new List<Vector2>();
         foreach (Transform point in points)
         {
-            loc.Add(point.position);
+            linePositions.Add(point.position);
             // Edge collider points are local to this object, while the line renderer uses world
             // positions.
-            loc2.Add(point.position - transform.position);
+            edgePoints.Add(point.position - transform.position);
         }
-        lineRenderer.positionCount = loc.Count;
-        lineRenderer.SetPositions(loc.ToArray());
-        edgeCollider.points = loc2.ToArray();
+        lineRenderer.positionCount = linePositions.Count;
+        lineRenderer.SetPositions(linePositions.ToArray());
+        edgeCollider.points = edgePoints.ToArray();
     }
 
     public void RedrawPathUpToPreviousPoint(Transform point)
