@@ -40,10 +40,10 @@ public class FollowPath : MonoBehaviour
     {
         if (canFollow && currentIndex < points.Count)
         {
-            float _step = Time.deltaTime * followSpeed;
-            transformToMove.position = Vector2.MoveTowards(transformToMove.position, points[currentIndex].transform.position, _step);
+            float step = Time.deltaTime * followSpeed;
+            transformToMove.position = Vector2.MoveTowards(transformToMove.position, points[currentIndex].transform.position, step);
             // Arrival means one more step would land exactly on the point.
-            if ((Vector2)points[currentIndex].transform.position == Vector2.MoveTowards(transformToMove.position, points[currentIndex].transform.position, _step))
+            if ((Vector2)points[currentIndex].transform.position == Vector2.MoveTowards(transformToMove.position, points[currentIndex].transform.position, step))
             {
                 points[currentIndex].InvokeEvent();
                 currentIndex++;
