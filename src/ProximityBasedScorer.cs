@@ -57,13 +57,13 @@ public class ProximityBasedScorer : MonoBehaviour
 	{
         this.currentSegmentNumber++;
         // Progress is segment number over total segments: segment 2 of 4 gives 0.5.
-        this.progressSlider.value = (float)this.currentSegmentNumber / (float)totalScoreSegmentNum;
+        this.progressSlider.value = (float)this.currentSegmentNumber / totalScoreSegmentNum;
     }
 
     public void SetSliderToValue(int num)
     {
         this.currentSegmentNumber = num;
-        this.progressSlider.value = (float)this.currentSegmentNumber / (float)totalScoreSegmentNum;
+        this.progressSlider.value = (float)this.currentSegmentNumber / totalScoreSegmentNum;
     }
 
     public void GetFinalPercentage()
@@ -101,7 +101,7 @@ public class ProximityBasedScorer : MonoBehaviour
     {
         this.currentScore = 0;
         totalPointsPossible = 0;
-        this.progressSlider.value = (float)this.currentSegmentNumber / (float)totalScoreSegmentNum;
+        this.progressSlider.value = (float)this.currentSegmentNumber / totalScoreSegmentNum;
         if (this.scoreCo != null)
         {
             StopCoroutine(this.scoreCo);
