@@ -34,25 +34,22 @@ public class DecisionChoiceSaver : MonoBehaviour
     /// </summary>
     public void IncrementGood()
     {
-        DecisionType type = DecisionType.Good;
         // The PlayerPrefs key is the enum name, so renaming an enum member orphans saved counts.
-        PlayerPrefs.SetInt(type.ToString(), PlayerPrefs.GetInt(DecisionType.Good.ToString(), 0) + 1);
+        PlayerPrefs.SetInt(DecisionType.Good.ToString(), PlayerPrefs.GetInt(DecisionType.Good.ToString(), 0) + 1);
         print("Good Points: " + PlayerPrefs.GetInt(DecisionType.Good.ToString(), 0));
         UpdateMostUsed();
     }
 
     public void IncrementBad()
     {
-        DecisionType type = DecisionType.Bad;
-        PlayerPrefs.SetInt(type.ToString(), PlayerPrefs.GetInt(DecisionType.Bad.ToString(), 0) + 1);
+        PlayerPrefs.SetInt(DecisionType.Bad.ToString(), PlayerPrefs.GetInt(DecisionType.Bad.ToString(), 0) + 1);
         print("Bad Points: " + PlayerPrefs.GetInt(DecisionType.Bad.ToString(), 0));
         UpdateMostUsed();
     }
 
     public void IncrementNeutral()
 	{
-        DecisionType type = DecisionType.Neutral;
-        PlayerPrefs.SetInt(type.ToString(), PlayerPrefs.GetInt(DecisionType.Neutral.ToString(), 0) + 1);
+        PlayerPrefs.SetInt(DecisionType.Neutral.ToString(), PlayerPrefs.GetInt(DecisionType.Neutral.ToString(), 0) + 1);
         print("Neutral Points: " + PlayerPrefs.GetInt(DecisionType.Neutral.ToString(), 0));
         UpdateMostUsed();
     }
@@ -63,23 +60,20 @@ public class DecisionChoiceSaver : MonoBehaviour
     /// </summary>
     public void UpdateMostUsed()
 	{
-        int currentHighestNum = 0;
         DecisionType type = DecisionType.Good;
-        currentHighestNum = PlayerPrefs.GetInt(type.ToString(), 0);
+        int currentHighestNum = PlayerPrefs.GetInt(type.ToString(), 0);
         // Good is written first as the baseline, so even with all counts at zero the outcome is
         // "Good".
         PlayerPrefs.SetString(decisionOutcomeString,DecisionType.Good.ToString());
         type = DecisionType.Neutral;
         if (PlayerPrefs.GetInt(type.ToString(), 0) > currentHighestNum)
 		{
-            type = DecisionType.Neutral;
             currentHighestNum = PlayerPrefs.GetInt(type.ToString(), 0);
             PlayerPrefs.SetString(decisionOutcomeString, DecisionType.Neutral.ToString());
         }
         type = DecisionType.Bad;
         if (PlayerPrefs.GetInt(type.ToString(), 0) > currentHighestNum)
         {
-            type = DecisionType.Bad;
             currentHighestNum = PlayerPrefs.GetInt(type.ToString(), 0);
             PlayerPrefs.SetString(decisionOutcomeString, DecisionType.Bad.ToString());
         }
