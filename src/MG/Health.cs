@@ -155,10 +155,10 @@ namespace MG
 
         public IEnumerator FlashRed()
         {
-            spriteRenderer.color = new Color(1f, 0, 0, 1f);
+            spriteRenderer.color = Color.red;
             yield return new WaitForSeconds(damageColorFlashLength);
             // Restores plain white, not the renderer's previous color.
-            spriteRenderer.color = new Color(1f, 1f, 1f, 1f);
+            spriteRenderer.color = Color.white;
         }
 
         public IEnumerator Respawn()
