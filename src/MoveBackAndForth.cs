@@ -18,8 +18,7 @@ public class MoveBackAndForth : Movement
     private void Start()
     {
         originalPosition = transform.position;
-        currentVelocity = startsRight ? Vector2.right * moveSpeed : Vector2.left * moveSpeed;
-        rigidB.velocity = currentVelocity;
+        ResetMovement();
     }
 
     private void Update()
